@@ -6,6 +6,10 @@ namespace AlroTec
 	[TUnitNameAttribute("AlroTec")]
 	public partial class TComThread : TThread
 	{
+		internal TAlroTec Owner;
+		internal uint ComDevice;
+		protected internal bool Disposed_;
+
 		protected internal void DoExecuteReceive()
 		{
 			Owner.FeedGPSReceiver(Owner.FBuffer);
@@ -45,9 +49,10 @@ ComDevice = (uint) Borland.Vcl.Units.Windows.CreateFile("\\\\.\\" + Owner.FPort,
 		return;
 	}
 	// CreateFile reports failure as INVALID_HANDLE_VALUE, which reads 0xFFFFFFFF as uint; zero is
-	// treated as no port too.
+	// treated as no port too, and a failed open leaves 0, which Execute and Destroy take as no port.
 	if (ComDevice == 0 || ComDevice == 0xFFFFFFFF)
 	{
+		ComDevice = 0;
 		Owner.Close();
 		return;
 	}

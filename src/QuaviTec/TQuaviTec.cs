@@ -10,6 +10,29 @@ namespace QuaviTec
 [Borland.Delphi.TUnitNameAttribute("QuaviTec")]
         public partial class TQuaviTec : System.ComponentModel.Component, System.IDisposable, Borland.Vcl.TComponentHelper.__Interface, Borland.Vcl.TPersistentHelper.__Interface
         {
+            internal TGPSPosition FPosition;
+            internal TReceiverStatus FReceiverStatus;
+            internal TNavigationInfo FNavigationInfo;
+            internal TNMEACommands FCommands;
+            internal bool FForceCheckSum;
+            internal bool FNMEALog;
+            internal bool FRegistered;
+            internal string FDelayedData;
+            internal string FData;
+            internal double FVersion;
+            internal TNotifyEvent FOnReceive;
+            internal TPositionChangeEvent FOnLatitudeChange;
+            internal TPositionChangeEvent FOnLongitudeChange;
+            internal TParamChangeEvent FOnAltitudeChange;
+            internal TParamChangeEvent FOnSpeedChange;
+            internal TParamChangeEvent FOnHeadingChange;
+            internal TShortPositionChangeEvent FOn2DPositionChange;
+            internal TShortPosition3DChangeEvent FOn3DPositionChange;
+            internal TSatelliteReceiveEvent FOnSatelliteReceive;
+            internal TNotifyEvent FOnSatellitesReceive;
+            internal TArrivalEvent FOnArrival;
+            protected internal bool Disposed_;
+
             /// <summary>
             /// Decides whether one sentence goes on to ExtractPosition. It must start with one of
             /// the listed "$GP" types, and that type's flag must be set in FCommands. Any other
@@ -1610,7 +1633,7 @@ namespace QuaviTec
             /// </summary>
             internal void WriteLog(string str)
             {
-                string LogFile = SysUtils.ExtractFileDir(Forms.Application.ExeName) + @"\NMEA.log";
+                string LogFile = SysUtils.ExtractFileDir(Forms.Application.ExeName) + System.IO.Path.DirectorySeparatorChar + "NMEA.log";
                 using (System.IO.StreamWriter Log = new System.IO.StreamWriter(LogFile, SysUtils.FileExists(LogFile)))
                 {
                     Log.WriteLine(SysUtils.DateToStr(SysUtils.Date()) + " " + SysUtils.TimeToStr(SysUtils.Time()) + " " + str);
