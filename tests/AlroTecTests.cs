@@ -134,7 +134,13 @@ namespace Tests
             ManualResetEventSlim Satellites = new ManualResetEventSlim(), Disconnected = new ManualResetEventSlim();
             TAlroTec Gps = new TAlroTec(null) { Port = "COM7", BaudRate = TBaudRate.br009600, StopBits = TStopBits.sb2Bits };
             Gps.OnConnect += (S, Port) => Events.Add($"connect {Port}");
-            Gps.OnSatellitesReceive += S => Satellites.Set();
+            int SatelliteCount = 0;
+            Gps.OnSatellitesReceive += S =>
+            {
+                if (!Satellites.IsSet)
+                    SatelliteCount = Gps.GetSatellites().Count;
+                Satellites.Set();
+            };
             Gps.OnDisconnect += (S, Port) =>
             {
                 Events.Add($"disconnect {Port}");
@@ -144,7 +150,7 @@ namespace Tests
             Gps.Open();
             Assert.True(Satellites.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal((TCommPort.spCOM7, 48), (Gps.ConnectedTo, Gps.GetLatitudeDegree()));
-            Assert.Equal(7, Gps.GetSatellites().Count);
+            Assert.Equal(7, SatelliteCount);
             // A pseudo-terminal keeps 8 data bits and no parity whatever is set; the rest shows.
             string Settings = Device.Stty();
             Assert.All(new[] { "speed 9600 baud", " cstopb", " -icanon", " -echo " }, S => Assert.Contains(S, Settings));

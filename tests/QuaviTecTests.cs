@@ -279,6 +279,11 @@ namespace Tests
             TQuaviTec Made = (TQuaviTec) Meta.Create(Form);
             Made.set_Name("Made");
             Assert.Same(Made, Form.FindComponent("Made"));
+            List<Component> Owned = new List<Component>();
+            foreach (Component C in Form)
+                Owned.Add(C);
+            Assert.Equal(3, Owned.Count);
+            Assert.Equal((Gps, Made), (Owned[0], Owned[2]));
 
             // A watcher outside the form hears of the freeing; the form frees what it owns.
             Watcher Outside = new Watcher(null);

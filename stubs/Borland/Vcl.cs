@@ -48,23 +48,12 @@ namespace Borland.Vcl
         public void Free() => Delphi.TObjectHelper.Free(this);
     }
 
-    public class TStringList
+    /// <summary>A TList that holds strings.</summary>
+    public class TStringList : TList
     {
-        private readonly List<string> FStrings = new List<string>();
+        public new string this[int Index] => (string) base[Index];
 
-        public int Count => FStrings.Count;
-
-        public string this[int Index] => FStrings[Index];
-
-        public int Add(string S)
-        {
-            FStrings.Add(S);
-            return FStrings.Count - 1;
-        }
-
-        public void Clear() => FStrings.Clear();
-
-        public void Free() => Delphi.TObjectHelper.Free(this);
+        public int Add(string S) => base.Add(S);
     }
 
     public enum TMsgDlgType { mtInformation }
