@@ -67,6 +67,7 @@ namespace AlroTec
 						TimeoutData.ReadTotalTimeoutConstant = 0;
 						TimeoutData.WriteTotalTimeoutMultiplier = 100;
 						TimeoutData.WriteTotalTimeoutConstant = 1000;
+					Borland.Vcl.Windows.Unit.SetCommTimeouts((int)ComDevice, ref TimeoutData);
 				} catch (Exception) {
 					Owner.Close();
 					return;

@@ -67,6 +67,7 @@ ComDevice = (uint) Borland.Vcl.Units.Windows.CreateFile("\\\\.\\" + Owner.FPort,
 		Timeouts.ReadTotalTimeoutConstant = 0;
 		Timeouts.WriteTotalTimeoutMultiplier = 100;
 		Timeouts.WriteTotalTimeoutConstant = 1000;
+		Borland.Vcl.Units.Windows.SetCommTimeouts((int) ComDevice, ref Timeouts);
 		}
 		catch (System.Exception)
 		{

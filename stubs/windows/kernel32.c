@@ -24,6 +24,11 @@ typedef struct {
 
 typedef struct { uint32_t Flags, cbInQue, cbOutQue; } COMSTAT;
 
+typedef struct {
+    uint32_t ReadIntervalTimeout, ReadTotalTimeoutMultiplier, ReadTotalTimeoutConstant;
+    uint32_t WriteTotalTimeoutMultiplier, WriteTotalTimeoutConstant;
+} COMMTIMEOUTS;
+
 typedef struct { uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; } SYSTEMTIME;
 
 typedef struct {
@@ -130,6 +135,13 @@ int SetCommState(int hFile, const DCB *lpDCB)
     if (lpDCB->StopBits != 0)
         t.c_cflag |= CSTOPB;
     return tcsetattr(hFile, TCSANOW, &t) == 0;
+}
+
+/* The device keeps its own timing: a read asks only for the bytes already queued, and nothing here
+   writes, so the timeouts are taken as they are. */
+int SetCommTimeouts(int hFile, const COMMTIMEOUTS *lpCommTimeouts)
+{
+    return isatty(hFile);
 }
 
 int ClearCommError(int hFile, uint32_t *lpErrors, COMSTAT *lpStat)

@@ -48,6 +48,9 @@ namespace Borland.Vcl.Units
         [DllImport("kernel32.dll", SetLastError = true)]
         internal static extern Delphi.LongBool SetCommState(int hFile, [In] ref _DCB lpDCB);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        internal static extern Delphi.LongBool SetCommTimeouts(int hFile, [In] ref _COMMTIMEOUTS lpCommTimeouts);
+
         /// <summary>
         /// Sets the driver's input and output queue sizes in bytes for the open port.
         /// </summary>
