@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Runtime.InteropServices;
 using Borland.Delphi;
 using Borland.Vcl;
 using Borland.Vcl.Units;
@@ -36,6 +37,10 @@ namespace Tests
             Assert.Equal((11, 31, 0.0, TCardinalPoint.cpEast),
                 (Gps.GetLongitudeDegree(), Gps.GetLongitudeMinute(), Gps.GetLongitudeSecond(), Gps.GetLongitudeDirection()));
             Assert.Equal((1, 8, 0.9, 545.4, 46.9), (Gps.IsFix(), Gps.GetSatelliteCount(), Gps.GetHDOP(), Gps.GetAltitude(), Gps.GetGeo_Height()));
+
+            // Below the sea and the geoid.
+            Gps.FeedGPSReceiver("$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,-12.5,M,-34.2,M,,*7F\r\n");
+            Assert.Equal((-12.5, -34.2), (Gps.GetAltitude(), Gps.GetGeo_Height()));
         }
 
         [Fact]
@@ -62,6 +67,9 @@ namespace Tests
             Assert.Equal(7.2, Gps.GetLongitudeSecond(), 9);
             TGPSPosition Position = Gps.GetPosition();
             Assert.Equal((22, 54, 44, 1), (Position.Hour, Position.Minute, Position.Second, Gps.IsFix()));
+
+            // The status as the last field, without the mode after it.
+            Assert.Equal(1, Fed("$GPGLL,4916.45,N,12311.12,W,225444,A*31").IsFix());
         }
 
         [Fact]
@@ -112,6 +120,7 @@ namespace Tests
         {
             TGPSPosition Position = Fed("$GPZDA,201530.00,04,07,2002,00,00*60").GetPosition();
             Assert.Equal((20, 15, 30), (Position.Hour, Position.Minute, Position.Second));
+            Assert.Equal((2002, 7, 4), (Position.Year, Position.Month, Position.Day));
         }
 
         [Fact]
@@ -152,14 +161,26 @@ namespace Tests
             Assert.Equal(0, Gps.GetLatitudeDegree());
         }
 
+        [DllImport("libc.so.6")]
+        private static extern int setenv(string name, string value, int overwrite);
+
         [Fact]
-        public void UTC_date_time_and_local_date_time_in_a_zone_with_daylight_saving()
+        public void UTC_date_time_and_local_date_time_in_zones_with_and_without_daylight_saving()
         {
             TQuaviTec Gps = Fed(RMC);
             Assert.Equal(new DateTime(2094, 3, 23, 12, 35, 19).ToOADate(), Gps.GetUTCDateTime(), 9);
             // Windows semantics: the zone's bias now, standard or daylight, applies to the fix.
             TimeSpan Offset = TimeZoneInfo.FindSystemTimeZoneById("Europe/Berlin").GetUtcOffset(DateTime.UtcNow);
             Assert.Equal(new DateTime(2094, 3, 23, 12, 35, 19).Add(Offset).ToOADate(), Gps.GetLocalDateTime(), 9);
+            setenv("TZ", "JST-9", 1);
+            try
+            {
+                Assert.Equal(new DateTime(2094, 3, 23, 21, 35, 19).ToOADate(), Gps.GetLocalDateTime(), 9);
+            }
+            finally
+            {
+                setenv("TZ", Environment.GetEnvironmentVariable("TZ"), 1);
+            }
 
             // No date received yet: year 0 is no valid date, which gives 0.
             Assert.Equal(0.0, (double) Fed().GetUTCDateTime());

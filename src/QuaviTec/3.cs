@@ -35,7 +35,7 @@ namespace AlroTec
 {
 	public class Unit
 	{
-		public const  Byte INVALID_HANDLE_VALUE = (Byte) ((Int32)(0));
+		public const  Int32 INVALID_HANDLE_VALUE = (Int32) ((Int32)(-1));
 		public const  Byte dcb_Binary = (Byte) ((Int32)(1));
 		public const  Byte dcb_ParityCheck = (Byte) ((Int32)(2));
 		public const  Byte dcb_OutxCtsFlow = (Byte) ((Int32)(4));

@@ -286,6 +286,13 @@ namespace QuaviTec
                     strTemp_Position = SafeCopy(strTemp_Position, (iCursorPos + 1), (((strTemp_Position != null) ? strTemp_Position.Length : 0) - iCursorPos));
                     iCursorPos = SystemUnit.Pos(",", strTemp_Position);
                     sTemp = SafeCopy(strTemp_Position, 1, (iCursorPos - 1));
+                    // Day, month and year are separate fields, joined here as "ddmmyyyy".
+                    strTemp_Position = SafeCopy(strTemp_Position, (iCursorPos + 1), (((strTemp_Position != null) ? strTemp_Position.Length : 0) - iCursorPos));
+                    iCursorPos = SystemUnit.Pos(",", strTemp_Position);
+                    sTemp = (sTemp + SafeCopy(strTemp_Position, 1, (iCursorPos - 1)));
+                    strTemp_Position = SafeCopy(strTemp_Position, (iCursorPos + 1), (((strTemp_Position != null) ? strTemp_Position.Length : 0) - iCursorPos));
+                    iCursorPos = SystemUnit.Pos(",", strTemp_Position);
+                    sTemp = (sTemp + SafeCopy(strTemp_Position, 1, (iCursorPos - 1)));
                     if (ExtractUTCDate(sTemp, ref uYear, ref uMonth, ref uDay))
                     {
                         FPosition.Year = uYear;
@@ -613,6 +620,11 @@ namespace QuaviTec
                             }
                             strTemp_Position = SafeCopy(strTemp_Position, (iCursorPos + 1), (((strTemp_Position != null) ? strTemp_Position.Length : 0) - iCursorPos));
                             iCursorPos = SystemUnit.Pos(",", strTemp_Position);
+                            // The status may be the last field, followed by '*'.
+                            if ((iCursorPos == 0))
+                            {
+                                iCursorPos = SystemUnit.Pos("*", strTemp_Position);
+                            }
                             sTemp = SafeCopy(strTemp_Position, 1, (iCursorPos - 1));
                             // Any status other than "A", an empty one included, clears the fix.
                             if ((string.CompareOrdinal(Borland.Vcl.SysUtils.Unit.UpperCase(sTemp), "A") != 0))
@@ -888,6 +900,11 @@ namespace QuaviTec
                                     }
                                     strTemp_Position = SafeCopy(strTemp_Position, (iCursorPos + 1), (((strTemp_Position != null) ? strTemp_Position.Length : 0) - iCursorPos));
                                     iCursorPos = SystemUnit.Pos(",", strTemp_Position);
+                                    // Before NMEA 2.3 the direction is the last field, followed by '*'.
+                                    if ((iCursorPos == 0))
+                                    {
+                                        iCursorPos = SystemUnit.Pos("*", strTemp_Position);
+                                    }
                                     sTemp = SafeCopy(strTemp_Position, 1, (iCursorPos - 1));
                                     // Anything but "E" counts as west. An empty field keeps the
                                     // last declination.
@@ -1041,6 +1058,11 @@ namespace QuaviTec
                                             }
                                             strTemp_Position = SafeCopy(strTemp_Position, (iCursorPos + 1), (((strTemp_Position != null) ? strTemp_Position.Length : 0) - iCursorPos));
                                             iCursorPos = SystemUnit.Pos(",", strTemp_Position);
+                                            // The data rate may be the last field, followed by '*'.
+                                            if ((iCursorPos == 0))
+                                            {
+                                                iCursorPos = SystemUnit.Pos("*", strTemp_Position);
+                                            }
                                             try
                                             {
                                                 FReceiverStatus.DataRate = Borland.Vcl.SysUtils.Unit.StrToFloat(ReplaceDecimalSeparator(SafeCopy(strTemp_Position, 
@@ -1549,8 +1571,8 @@ namespace QuaviTec
         }
         
         /// <summary>
-        /// Splits "hhmmss.ss" into its parts. "123519.25" gives 12, 35, 19, and 25 in uMSecond,
-        /// which holds the fraction digits as an integer exactly as written. Shorter strings are
+        /// Splits "hhmmss.ss" into its parts. "123519.25" gives 12, 35, 19, and 250 in uMSecond,
+        /// which holds the fraction in milliseconds. Shorter strings are
         /// read from the right: four or three digits as mmss, two or fewer as seconds. An empty
         /// string gives false.
         /// </summary>
@@ -1575,7 +1597,8 @@ namespace QuaviTec
                 }
                 if ((((sTemp != null) ? sTemp.Length : 0) > 0))
                 {
-                    uMSecond = ((ushort)(Borland.Vcl.SysUtils.Unit.StrToInt(sTemp)));
+                    // The fraction is padded or cut to three digits, so ".5" is 500 ms.
+                    uMSecond = ((ushort)(Borland.Vcl.SysUtils.Unit.StrToInt(SafeCopy((sTemp + "00"), 1, 3))));
                 }
                 else
                 {
@@ -1793,10 +1816,10 @@ namespace QuaviTec
         
         /// <summary>
         /// Makes an NMEA number parseable by StrToFloat under the current locale by replacing '.'
-        /// with the locale decimal separator. Only the digits 0 to 9 and '.' survive. Any other
-        /// character, a minus sign included, makes the whole result "0". An empty or null input
-        /// also gives "0". Numeric fields therefore never throw and never stay unchanged: a blank
-        /// field becomes 0.
+        /// with the locale decimal separator. Only the digits 0 to 9, '.' and a leading minus sign
+        /// survive. Any other character makes the whole result "0". An empty or null input
+        /// also gives "0". Numeric fields other than a lone "-" therefore never throw and never
+        /// stay unchanged: a blank field becomes 0.
         /// </summary>
         internal string ReplaceDecimalSeparator(string s)
         {
@@ -1814,9 +1837,12 @@ namespace QuaviTec
                     }
                     else
                     {
-                        // ':' is the character right after '9', so this is the range '0' to '9'.
-                        if (((s[I - 1] >= '0') 
-                                    && (s[I - 1] < ':')))
+                        // ':' is the character right after '9', so this is the range '0' to '9';
+                        // a '-' passes in first place.
+                        if ((((s[I - 1] >= '0') 
+                                    && (s[I - 1] < ':'))) 
+                                    || ((s[I - 1] == '-') 
+                                    && (I == 1)))
                         {
                             Result = (Result + s[I - 1]);
                         }
@@ -2607,7 +2633,9 @@ namespace QuaviTec
             uint r = Borland.Vcl.Windows.Unit.GetTimeZoneInformation(out TZ);
             switch (r)
             {
-                // 1 means standard time is in effect, so the standard-time extra bias applies.
+                // 0 means the zone has no daylight saving time, and 1 that standard time is in
+                // effect, so the standard-time extra bias applies.
+                case 0: // TIME_ZONE_ID_UNKNOWN
                 case 1: // TIME_ZONE_ID_STANDARD
                     Result = (GetUTCDateTime() 
                                 - ((TZ.StandardBias + TZ.Bias) / 1440d));

@@ -266,6 +266,13 @@ namespace QuaviTec
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
                             StrLt = SafeCopy(S, 1, nPos - 1);
+                            // Day, month and year are separate fields, joined here as "ddmmyyyy".
+                            S = SafeCopy(S, nPos + 1, S.Length - nPos);
+                            nPos = Borland.Delphi.Units.System.Pos(",", S);
+                            StrLt = StrLt + SafeCopy(S, 1, nPos - 1);
+                            S = SafeCopy(S, nPos + 1, S.Length - nPos);
+                            nPos = Borland.Delphi.Units.System.Pos(",", S);
+                            StrLt = StrLt + SafeCopy(S, 1, nPos - 1);
                             if (ExtractUTCDate(StrLt, ref Cur_Date_Year, ref Cur_Date_Month, ref Cur_Date_Day))
                             {
                                 FPosition.Year = Cur_Date_Year;
@@ -434,8 +441,8 @@ namespace QuaviTec
                             try
                             {
                                 // The same expression is parsed for the comparison and for the
-                                // store, and both must stay identical. An empty or signed altitude
-                                // becomes 0 and counts as a change.
+                                // store, and both must stay identical. An empty altitude becomes 0
+                                // and counts as a change.
                                 if (!CompareFloats(FPosition.Altitude,
                                         SysUtils.StrToFloat(ReplaceDecimalSeparator(SafeCopy(S, 1, nPos - 1)))))
                                 {
@@ -564,6 +571,12 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
+                            // The status may be the last field, followed by "*".
+                            if (nPos == 0)
+                            {
+                                nPos = Borland.Delphi.Units.System.Pos("*", S);
+                            }
+
                             StrLt = SafeCopy(S, 1, nPos - 1);
                             // A status other than "A" clears the fix. On "A", a fix value already
                             // set, such as a GGA quality above 1, is kept; only 0 is raised to 1.
@@ -823,6 +836,12 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
+                            // Before NMEA 2.3 the direction is the last field, followed by "*".
+                            if (nPos == 0)
+                            {
+                                nPos = Borland.Delphi.Units.System.Pos("*", S);
+                            }
+
                             StrLt = SafeCopy(S, 1, nPos - 1);
                             // An empty variation direction keeps the previous Declination.
                             // Anything other than "E" is stored as West.
@@ -972,6 +991,12 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
+                            // The data rate may be the last field, followed by "*".
+                            if (nPos == 0)
+                            {
+                                nPos = Borland.Delphi.Units.System.Pos("*", S);
+                            }
+
                             try
                             {
                                 FReceiverStatus.DataRate =
@@ -1492,7 +1517,8 @@ namespace QuaviTec
 
                     if (DeciPart.Length > 0)
                     {
-                        uMSecond = (ushort)SysUtils.StrToInt(DeciPart);
+                        // The fraction is padded or cut to three digits, so ".5" is 500 ms.
+                        uMSecond = (ushort)SysUtils.StrToInt(SafeCopy(DeciPart + "00", 1, 3));
                     }
                     else
                     {
@@ -1655,10 +1681,11 @@ namespace QuaviTec
 
             /// <summary>
             /// Prepares a numeric field for StrToFloat under the current locale. Each "." becomes
-            /// SysUtils.DecimalSeparator, so "12.5" still parses where the separator is ",". Any
-            /// other character that is not a digit, such as "-" or a space, turns the whole result
-            /// into "0". An empty field also gives "0". So signed and empty fields parse as zero
-            /// instead of throwing, and callers relying on the catch never see them.
+            /// SysUtils.DecimalSeparator, so "12.5" still parses where the separator is ",". A "-"
+            /// is kept in first place, so "-34.2" stays negative. Any other character that is not
+            /// a digit, such as a space, turns the whole result into "0". An empty field also gives
+            /// "0". So empty fields parse as zero instead of throwing, and callers relying on the
+            /// catch never see them.
             /// </summary>
             internal string ReplaceDecimalSeparator(string s)
             {
@@ -1674,8 +1701,8 @@ namespace QuaviTec
                     {
                         char TempChar = s[i - 1];
                         // '9' + 1 is the character code after '9', so this test accepts exactly
-                        // '0' to '9'.
-                        if (TempChar >= '0' && TempChar < '9' + 1)
+                        // '0' to '9', and a leading sign.
+                        if ((TempChar >= '0' && TempChar < '9' + 1) || (TempChar == '-' && i == 1))
                         {
                             tmp = tmp + s[i - 1];
                         }
@@ -2447,8 +2474,9 @@ namespace QuaviTec
 
             /// <summary>
             /// Bias values are minutes, with UTC = local + bias, so local = UTC - bias / 1440 days.
-            /// Example: Bias -60 with StandardBias 0 gives UTC plus one hour. Return values 1 and 2
-            /// select standard and daylight time; any other value gives 0.
+            /// Example: Bias -60 with StandardBias 0 gives UTC plus one hour. Return values 0 (a zone
+            /// without daylight saving) and 1 select standard time, 2 daylight time; any other
+            /// value gives 0.
             /// </summary>
             public TDateTime GetLocalDateTime()
             {
@@ -2457,6 +2485,7 @@ namespace QuaviTec
                 uint ZoneId = Windows.GetTimeZoneInformation(out zi);
                 switch (ZoneId)
                 {
+                    case 0:
                     case 1:
                         result = GetUTCDateTime() - (zi.StandardBias + zi.Bias) / 1440d;
                         break;

@@ -9,10 +9,11 @@ namespace AlroTec.Units
     {
         #region Constants
         /// <summary>
-        /// Handle value compared against the int returned by CreateFile.
+        /// Handle value compared against the int returned by CreateFile: a failed open gives all
+        /// bits set.
         /// </summary>
-        public const byte
-            INVALID_HANDLE_VALUE = 0;
+        public const int
+            INVALID_HANDLE_VALUE = -1;
 
         /// <summary>
         /// Bit masks for the packed flags field of the DCB; the DTR and RTS control masks cover
