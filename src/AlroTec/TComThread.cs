@@ -48,9 +48,9 @@ ComDevice = (uint) Borland.Vcl.Units.Windows.CreateFile("\\\\.\\" + Owner.FPort,
 		Owner.Close();
 		return;
 	}
-	// CreateFile reports failure as INVALID_HANDLE_VALUE, which reads 0xFFFFFFFF as uint; zero is
-	// treated as no port too, and a failed open leaves 0, which Execute and Destroy take as no port.
-	if (ComDevice == 0 || ComDevice == 0xFFFFFFFF)
+	// CreateFile reports failure as INVALID_HANDLE_VALUE; zero is treated as no port too, and a
+	// failed open leaves 0, which Execute and Destroy take as no port.
+	if (ComDevice == 0 || (int) ComDevice == Units.AlroTec.INVALID_HANDLE_VALUE)
 	{
 		ComDevice = 0;
 		Owner.Close();

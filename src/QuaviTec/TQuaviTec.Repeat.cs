@@ -2891,7 +2891,7 @@ namespace QuaviTec
             Longitude1 = DMSToRadians(Longitude_Degree1, Longitude_Minute1, Longitude_Second1, Longitude_Direction1);
             Latitude2 = DMSToRadians(Latitude_Degree2, Latitude_Minute2, Latitude_Second2, Latitude_Direction2);
             Longitude2 = DMSToRadians(Longitude_Degree2, Longitude_Minute2, Longitude_Second2, Longitude_Direction2);
-            Result = (6378.14 * Borland.Vcl.Math.Unit.ArcCos(((Borland.Delphi.System.Unit.Cos(((System.Math.PI / 2) - Latitude1)) 
+            Result = (Unit.RADIUS_EARTH * Borland.Vcl.Math.Unit.ArcCos(((Borland.Delphi.System.Unit.Cos(((System.Math.PI / 2) - Latitude1)) 
                             * Borland.Delphi.System.Unit.Cos(((System.Math.PI / 2) - Latitude2))) 
                             + ((Borland.Delphi.System.Unit.Sin(((System.Math.PI / 2) - Latitude1)) 
                             * Borland.Delphi.System.Unit.Sin(((System.Math.PI / 2) - Latitude2))) 
@@ -2911,7 +2911,7 @@ namespace QuaviTec
             Longitude1 = DecimalDegreesToRadians(Longitude1);
             Latitude2 = DecimalDegreesToRadians(Latitude2);
             Longitude2 = DecimalDegreesToRadians(Longitude2);
-            Result = (6378.14 * Borland.Vcl.Math.Unit.ArcCos(((Borland.Delphi.System.Unit.Cos(((System.Math.PI / 2) - Latitude1)) 
+            Result = (Unit.RADIUS_EARTH * Borland.Vcl.Math.Unit.ArcCos(((Borland.Delphi.System.Unit.Cos(((System.Math.PI / 2) - Latitude1)) 
                             * Borland.Delphi.System.Unit.Cos(((System.Math.PI / 2) - Latitude2))) 
                             + ((Borland.Delphi.System.Unit.Sin(((System.Math.PI / 2) - Latitude1)) 
                             * Borland.Delphi.System.Unit.Sin(((System.Math.PI / 2) - Latitude2))) 

@@ -2322,7 +2322,7 @@ namespace QuaviTec
             public double GetLatitudeAsRadians()
             {
                 double result = default;
-                result = GetLatitudeAsDecimalDegrees() * 3.141592653589793 / 180d;
+                result = GetLatitudeAsDecimalDegrees() * System.Math.PI / 180d;
                 return result;
             }
 
@@ -2330,7 +2330,7 @@ namespace QuaviTec
             public double GetLongitudeAsRadians()
             {
                 double result = default;
-                result = GetLongitudeAsDecimalDegrees() * 3.141592653589793 / 180d;
+                result = GetLongitudeAsDecimalDegrees() * System.Math.PI / 180d;
                 return result;
             }
 
@@ -2657,7 +2657,7 @@ namespace QuaviTec
             public double DMSToRadians(int Degree, int Minute, [Extended] double Second, TCardinalPoint Direction)
             {
                 double result = default;
-                result = DMSToDecimalDegrees(Degree, Minute, Second, Direction) * 3.141592653589793 / 180d;
+                result = DMSToDecimalDegrees(Degree, Minute, Second, Direction) * System.Math.PI / 180d;
                 return result;
             }
 
@@ -2665,7 +2665,7 @@ namespace QuaviTec
             public double DecimalDegreesToRadians([Extended] double Degree)
             {
                 double result = default;
-                result = Degree * 3.141592653589793 / 180d;
+                result = Degree * System.Math.PI / 180d;
                 return result;
             }
 
@@ -2673,7 +2673,7 @@ namespace QuaviTec
             public double RadiansToDecimalDegrees([Extended] double Radian)
             {
                 double result = default;
-                result = Radian * 180d / 3.141592653589793;
+                result = Radian * 180d / System.Math.PI;
                 return result;
             }
 
@@ -2759,9 +2759,9 @@ namespace QuaviTec
                     Latitude_Direction2);
                 double Longitude2 = DMSToRadians(Longitude_Degree2, Longitude_Minute2, Longitude_Second2,
                     Longitude_Direction2);
-                result = 6378.14 * Borland.Vcl.Units.Math.ArcCos(Borland.Delphi.Units.System.Cos(1.5707963267948966 - Latitude1)
-                    * Borland.Delphi.Units.System.Cos(1.5707963267948966 - Latitude2)
-                    + Borland.Delphi.Units.System.Sin(1.5707963267948966 - Latitude1) * Borland.Delphi.Units.System.Sin(1.5707963267948966 - Latitude2)
+                result = Units.QuaviTec.RADIUS_EARTH * Borland.Vcl.Units.Math.ArcCos(Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude1)
+                    * Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude2)
+                    + Borland.Delphi.Units.System.Sin(System.Math.PI / 2 - Latitude1) * Borland.Delphi.Units.System.Sin(System.Math.PI / 2 - Latitude2)
                     * Borland.Delphi.Units.System.Cos(Longitude1 - Longitude2));
                 return result;
             }
@@ -2779,9 +2779,9 @@ namespace QuaviTec
                 Longitude1 = DecimalDegreesToRadians(Longitude1);
                 Latitude2 = DecimalDegreesToRadians(Latitude2);
                 Longitude2 = DecimalDegreesToRadians(Longitude2);
-                result = 6378.14 * Borland.Vcl.Units.Math.ArcCos(Borland.Delphi.Units.System.Cos(1.5707963267948966 - Latitude1)
-                    * Borland.Delphi.Units.System.Cos(1.5707963267948966 - Latitude2)
-                    + Borland.Delphi.Units.System.Sin(1.5707963267948966 - Latitude1) * Borland.Delphi.Units.System.Sin(1.5707963267948966 - Latitude2)
+                result = Units.QuaviTec.RADIUS_EARTH * Borland.Vcl.Units.Math.ArcCos(Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude1)
+                    * Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude2)
+                    + Borland.Delphi.Units.System.Sin(System.Math.PI / 2 - Latitude1) * Borland.Delphi.Units.System.Sin(System.Math.PI / 2 - Latitude2)
                     * Borland.Delphi.Units.System.Cos(Longitude1 - Longitude2));
                 return result;
             }
@@ -2895,7 +2895,7 @@ namespace QuaviTec
                                                                        - Borland.Delphi.Units.System.Sin(Latitude1)
                                                                        * Borland.Delphi.Units.System.Cos(Latitude2)
                                                                        * Borland.Delphi.Units.System.Cos(Longitude2 - Longitude1)),
-                    6.283185307179586));
+                    2 * System.Math.PI));
                 return result;
             }
 
@@ -2918,7 +2918,7 @@ namespace QuaviTec
                                                                        - Borland.Delphi.Units.System.Sin(Latitude1)
                                                                        * Borland.Delphi.Units.System.Cos(Latitude2)
                                                                        * Borland.Delphi.Units.System.Cos(Longitude2 - Longitude1)),
-                    6.283185307179586));
+                    2 * System.Math.PI));
                 return result;
             }
 
