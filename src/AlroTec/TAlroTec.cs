@@ -294,8 +294,7 @@ namespace AlroTec
 
                 public override object Create(System.ComponentModel.Component AOwner)
                 {
-                    object result = new TAlroTec(AOwner);
-                    return result;
+                    return new TAlroTec(AOwner);
                 }
             }
         }

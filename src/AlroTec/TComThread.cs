@@ -89,8 +89,7 @@ ComDevice = (uint) Borland.Vcl.Units.Windows.CreateFile("\\\\.\\" + Owner.FPort,
 
 		public uint GetPortHandle()
 		{
-			uint Result = ComDevice;
-			return Result;
+			return ComDevice;
 		}
 
 		public override void Execute()

@@ -1674,9 +1674,7 @@ namespace QuaviTec
             [return: Extended]
             internal double FloatMod([Extended] double y, [Extended] double x)
             {
-                double result = default;
-                result = y - x * System.Math.Floor(y / x);
-                return result;
+                return y - x * System.Math.Floor(y / x);
             }
 
             /// <summary>
@@ -1690,25 +1688,23 @@ namespace QuaviTec
             internal string ReplaceDecimalSeparator(string s)
             {
                 int i = default;
-                string tmp = "";
+                string result = "";
                 for (i = 1; i <= s.Length; i++)
                 {
                     if (s[i - 1] == '.')
                     {
-                        tmp = tmp + SysUtils.DecimalSeparator;
+                        result = result + SysUtils.DecimalSeparator;
                     }
                     else
                     {
-                        char TempChar = s[i - 1];
-                        // '9' + 1 is the character code after '9', so this test accepts exactly
-                        // '0' to '9', and a leading sign.
-                        if ((TempChar >= '0' && TempChar < '9' + 1) || (TempChar == '-' && i == 1))
+                        // Only the digits '0' to '9' pass, and a leading sign.
+                        if ((s[i - 1] >= '0' && s[i - 1] <= '9') || (s[i - 1] == '-' && i == 1))
                         {
-                            tmp = tmp + s[i - 1];
+                            result = result + s[i - 1];
                         }
                         else
                         {
-                            tmp = "0";
+                            result = "0";
                             break;
                         }
                     }
@@ -1716,12 +1712,12 @@ namespace QuaviTec
 
                 // Reached with "" only when s itself is empty, because every other path adds at
                 // least one character or sets "0".
-                if (string.CompareOrdinal(tmp, "") == 0)
+                if (string.CompareOrdinal(result, "") == 0)
                 {
-                    tmp = "0";
+                    result = "0";
                 }
 
-                return tmp;
+                return result;
             }
 
             /// <summary>
@@ -1827,8 +1823,7 @@ namespace QuaviTec
             {
                 get
                 {
-                    bool result = FForceCheckSum;
-                    return result;
+                    return FForceCheckSum;
                 }
                 set { FForceCheckSum = value; }
             }
@@ -1837,8 +1832,7 @@ namespace QuaviTec
             {
                 get
                 {
-                    bool result = FNMEALog;
-                    return result;
+                    return FNMEALog;
                 }
                 set { FNMEALog = value; }
             }
@@ -1847,8 +1841,7 @@ namespace QuaviTec
             {
                 get
                 {
-                    TNMEACommands result = FCommands;
-                    return result;
+                    return FCommands;
                 }
                 set { FCommands = value; }
             }
@@ -1856,8 +1849,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TNotifyEvent get_OnReceive()
             {
-                TNotifyEvent result = FOnReceive;
-                return result;
+                return FOnReceive;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -1892,8 +1884,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TPositionChangeEvent get_OnLatitudeChange()
             {
-                TPositionChangeEvent result = FOnLatitudeChange;
-                return result;
+                return FOnLatitudeChange;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -1923,8 +1914,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TPositionChangeEvent get_OnLongitudeChange()
             {
-                TPositionChangeEvent result = FOnLongitudeChange;
-                return result;
+                return FOnLongitudeChange;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -1954,8 +1944,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TParamChangeEvent get_OnAltitudeChange()
             {
-                TParamChangeEvent result = FOnAltitudeChange;
-                return result;
+                return FOnAltitudeChange;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -1985,8 +1974,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TParamChangeEvent get_OnSpeedChange()
             {
-                TParamChangeEvent result = FOnSpeedChange;
-                return result;
+                return FOnSpeedChange;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -2016,8 +2004,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TParamChangeEvent get_OnHeadingChange()
             {
-                TParamChangeEvent result = FOnHeadingChange;
-                return result;
+                return FOnHeadingChange;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -2047,8 +2034,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TShortPositionChangeEvent get_OnPosition2DChange()
             {
-                TShortPositionChangeEvent result = FOn2DPositionChange;
-                return result;
+                return FOn2DPositionChange;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -2078,8 +2064,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TShortPosition3DChangeEvent get_OnPosition3DChange()
             {
-                TShortPosition3DChangeEvent result = FOn3DPositionChange;
-                return result;
+                return FOn3DPositionChange;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -2109,8 +2094,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TSatelliteReceiveEvent get_OnSatelliteReceive()
             {
-                TSatelliteReceiveEvent result = FOnSatelliteReceive;
-                return result;
+                return FOnSatelliteReceive;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -2140,8 +2124,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TNotifyEvent get_OnSatellitesReceive()
             {
-                TNotifyEvent result = FOnSatellitesReceive;
-                return result;
+                return FOnSatellitesReceive;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -2171,8 +2154,7 @@ namespace QuaviTec
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             protected internal TArrivalEvent get_OnArrival()
             {
-                TArrivalEvent result = FOnArrival;
-                return result;
+                return FOnArrival;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -2224,8 +2206,7 @@ namespace QuaviTec
             {
                 get
                 {
-                    double result = FVersion;
-                    return result;
+                    return FVersion;
                 }
             }
 
@@ -2298,40 +2279,33 @@ namespace QuaviTec
             /// </summary>
             public TGPSPosition GetPosition()
             {
-                TGPSPosition result = FPosition;
-                return result;
+                return FPosition;
             }
 
             [return: Extended]
             public double GetLatitudeAsDecimalDegrees()
             {
-                double result = DMSToDecimalDegrees(FPosition.Latitude_Degree, FPosition.Latitude_Minute,
+                return DMSToDecimalDegrees(FPosition.Latitude_Degree, FPosition.Latitude_Minute,
                     FPosition.Latitude_Second, FPosition.Latitude_Direction);
-                return result;
             }
 
             [return: Extended]
             public double GetLongitudeAsDecimalDegrees()
             {
-                double result = DMSToDecimalDegrees(FPosition.Longitude_Degree, FPosition.Longitude_Minute,
+                return DMSToDecimalDegrees(FPosition.Longitude_Degree, FPosition.Longitude_Minute,
                     FPosition.Longitude_Second, FPosition.Longitude_Direction);
-                return result;
             }
 
             [return: Extended]
             public double GetLatitudeAsRadians()
             {
-                double result = default;
-                result = GetLatitudeAsDecimalDegrees() * System.Math.PI / 180d;
-                return result;
+                return GetLatitudeAsDecimalDegrees() * System.Math.PI / 180d;
             }
 
             [return: Extended]
             public double GetLongitudeAsRadians()
             {
-                double result = default;
-                result = GetLongitudeAsDecimalDegrees() * System.Math.PI / 180d;
-                return result;
+                return GetLongitudeAsDecimalDegrees() * System.Math.PI / 180d;
             }
 
             public void GetLatitudeParams(ref int Degree, ref int Minute, [Extended] ref double Second,
@@ -2354,58 +2328,49 @@ namespace QuaviTec
 
             public int GetLatitudeDegree()
             {
-                int result = FPosition.Latitude_Degree;
-                return result;
+                return FPosition.Latitude_Degree;
             }
 
             public int GetLatitudeMinute()
             {
-                int result = FPosition.Latitude_Minute;
-                return result;
+                return FPosition.Latitude_Minute;
             }
 
             [return: Extended]
             public double GetLatitudeSecond()
             {
-                double result = FPosition.Latitude_Second;
-                return result;
+                return FPosition.Latitude_Second;
             }
 
             public TCardinalPoint GetLatitudeDirection()
             {
-                TCardinalPoint result = FPosition.Latitude_Direction;
-                return result;
+                return FPosition.Latitude_Direction;
             }
 
             public int GetLongitudeDegree()
             {
-                int result = FPosition.Longitude_Degree;
-                return result;
+                return FPosition.Longitude_Degree;
             }
 
             public int GetLongitudeMinute()
             {
-                int result = FPosition.Longitude_Minute;
-                return result;
+                return FPosition.Longitude_Minute;
             }
 
             [return: Extended]
             public double GetLongitudeSecond()
             {
-                double result = FPosition.Longitude_Second;
-                return result;
+                return FPosition.Longitude_Second;
             }
 
             public TCardinalPoint GetLongitudeDirection()
             {
-                TCardinalPoint result = FPosition.Longitude_Direction;
-                return result;
+                return FPosition.Longitude_Direction;
             }
 
             public int GetSatelliteCount()
             {
-                int result = FPosition.Satellite_Count;
-                return result;
+                return FPosition.Satellite_Count;
             }
 
             /// <summary>
@@ -2414,42 +2379,36 @@ namespace QuaviTec
             /// </summary>
             public TList GetSatellites()
             {
-                TList result = FPosition.Satellites;
-                return result;
+                return FPosition.Satellites;
             }
 
             public TCardinalPoint GetDeclination()
             {
-                TCardinalPoint result = FPosition.Declination;
-                return result;
+                return FPosition.Declination;
             }
 
             [return: Extended]
             public double GetAltitude()
             {
-                double result = FPosition.Altitude;
-                return result;
+                return FPosition.Altitude;
             }
 
             [return: Extended]
             public double GetSpeed_KMH()
             {
-                double result = FPosition.Speed_KMH;
-                return result;
+                return FPosition.Speed_KMH;
             }
 
             [return: Extended]
             public double GetSpeed_Knots()
             {
-                double result = FPosition.Speed_Knots;
-                return result;
+                return FPosition.Speed_Knots;
             }
 
             [return: Extended]
             public double GetHeading()
             {
-                double result = FPosition.Heading;
-                return result;
+                return FPosition.Heading;
             }
 
             /// <summary>
@@ -2482,8 +2441,7 @@ namespace QuaviTec
             {
                 TDateTime result = default;
                 _TIME_ZONE_INFORMATION zi = default;
-                uint ZoneId = Windows.GetTimeZoneInformation(out zi);
-                switch (ZoneId)
+                switch (Windows.GetTimeZoneInformation(out zi))
                 {
                     case 0:
                     case 1:
@@ -2503,49 +2461,42 @@ namespace QuaviTec
             [return: Extended]
             public double GetMagnetic_Variation()
             {
-                double result = FPosition.Magnetic_Variation;
-                return result;
+                return FPosition.Magnetic_Variation;
             }
 
             [return: Extended]
             public double GetMagnetic_Heading()
             {
-                double result = FPosition.Magnetic_Heading;
-                return result;
+                return FPosition.Magnetic_Heading;
             }
 
             [return: Extended]
             public double GetPDOP()
             {
-                double result = FPosition.PDOP;
-                return result;
+                return FPosition.PDOP;
             }
 
             [return: Extended]
             public double GetHDOP()
             {
-                double result = FPosition.HDOP;
-                return result;
+                return FPosition.HDOP;
             }
 
             [return: Extended]
             public double GetVDOP()
             {
-                double result = FPosition.VDOP;
-                return result;
+                return FPosition.VDOP;
             }
 
             [return: Extended]
             public double GetGeo_Height()
             {
-                double result = FPosition.Geo_Height;
-                return result;
+                return FPosition.Geo_Height;
             }
 
             public string GetRawData()
             {
-                string result = FData;
-                return result;
+                return FData;
             }
 
             /// <summary>
@@ -2553,84 +2504,67 @@ namespace QuaviTec
             /// </summary>
             public ushort IsFix()
             {
-                ushort result = FPosition.Fix;
-                return result;
+                return FPosition.Fix;
             }
 
             public ushort GetMode1()
             {
-                ushort result = FPosition.Mode1;
-                return result;
+                return FPosition.Mode1;
             }
 
             public ushort GetMode2()
             {
-                ushort result = FPosition.Mode2;
-                return result;
+                return FPosition.Mode2;
             }
 
             public TReceiverStatus GetReceiverStatus()
             {
-                TReceiverStatus result = FReceiverStatus;
-                return result;
+                return FReceiverStatus;
             }
 
             public TNavigationInfo GetNavigationInfo()
             {
-                TNavigationInfo result = FNavigationInfo;
-                return result;
+                return FNavigationInfo;
             }
 
             [return: Extended]
             public double KmhToKnots([Extended] double pSpeed)
             {
-                double result = default;
                 // 0.5397 knots per km/h. KnotsToKmh divides by the same constant, so the two are
                 // inverses.
-                result = 0.5397 * pSpeed;
-                return result;
+                return 0.5397 * pSpeed;
             }
 
             [return: Extended]
             public double KnotsToKmh([Extended] double pSpeed)
             {
-                double result = default;
-                result = pSpeed / 0.5397;
-                return result;
+                return pSpeed / 0.5397;
             }
 
             [return: Extended]
             public double KmToMiles([Extended] double pDist)
             {
-                double result = default;
                 // 1.609344 km per statute mile.
-                result = pDist / 1.609344;
-                return result;
+                return pDist / 1.609344;
             }
 
             [return: Extended]
             public double MilesToKm([Extended] double pDist)
             {
-                double result = default;
-                result = pDist * 1.609344;
-                return result;
+                return pDist * 1.609344;
             }
 
             [return: Extended]
             public double NauticalMilesToKm([Extended] double pDist)
             {
-                double result = default;
                 // 1.852 km per nautical mile.
-                result = 1.852 * pDist;
-                return result;
+                return 1.852 * pDist;
             }
 
             [return: Extended]
             public double KmToNauticalMiles([Extended] double pDist)
             {
-                double result = default;
-                result = pDist / 1.852;
-                return result;
+                return pDist / 1.852;
             }
 
             /// <summary>
@@ -2656,25 +2590,19 @@ namespace QuaviTec
             [return: Extended]
             public double DMSToRadians(int Degree, int Minute, [Extended] double Second, TCardinalPoint Direction)
             {
-                double result = default;
-                result = DMSToDecimalDegrees(Degree, Minute, Second, Direction) * System.Math.PI / 180d;
-                return result;
+                return DMSToDecimalDegrees(Degree, Minute, Second, Direction) * System.Math.PI / 180d;
             }
 
             [return: Extended]
             public double DecimalDegreesToRadians([Extended] double Degree)
             {
-                double result = default;
-                result = Degree * System.Math.PI / 180d;
-                return result;
+                return Degree * System.Math.PI / 180d;
             }
 
             [return: Extended]
             public double RadiansToDecimalDegrees([Extended] double Radian)
             {
-                double result = default;
-                result = Radian * 180d / System.Math.PI;
-                return result;
+                return Radian * 180d / System.Math.PI;
             }
 
             /// <summary>
@@ -2696,17 +2624,15 @@ namespace QuaviTec
 
                 DecDegree = System.Math.Abs(DecDegree);
                 Degree = (int)System.Math.Round(Borland.Delphi.Units.System.Int(DecDegree));
-                double tmp = default;
-                tmp = (DecDegree - Degree) * 60d;
-                Minute = (int)System.Math.Round(Borland.Delphi.Units.System.Int(tmp));
-                Second = (tmp - Minute) * 60d;
+                double DecMinute = (DecDegree - Degree) * 60d;
+                Minute = (int)System.Math.Round(Borland.Delphi.Units.System.Int(DecMinute));
+                Second = (DecMinute - Minute) * 60d;
             }
 
             public void LatitudeRadiansToDMS([Extended] double Radian, ref int Degree, ref int Minute,
                 [Extended] ref double Second, ref TCardinalPoint Direction)
             {
-                double deg = RadiansToDecimalDegrees(Radian);
-                LatitudeDecimalDegreesToDMS(deg, ref Degree, ref Minute, ref Second, ref Direction);
+                LatitudeDecimalDegreesToDMS(RadiansToDecimalDegrees(Radian), ref Degree, ref Minute, ref Second, ref Direction);
             }
 
             public void LongitudeDecimalDegreesToDMS([Extended] double DecDegree, ref int Degree, ref int Minute,
@@ -2724,17 +2650,15 @@ namespace QuaviTec
 
                 DecDegree = System.Math.Abs(DecDegree);
                 Degree = (int)System.Math.Round(Borland.Delphi.Units.System.Int(DecDegree));
-                double tmp = default;
-                tmp = (DecDegree - Degree) * 60d;
-                Minute = (int)System.Math.Round(Borland.Delphi.Units.System.Int(tmp));
-                Second = (tmp - Minute) * 60d;
+                double DecMinute = (DecDegree - Degree) * 60d;
+                Minute = (int)System.Math.Round(Borland.Delphi.Units.System.Int(DecMinute));
+                Second = (DecMinute - Minute) * 60d;
             }
 
             public void LongitudeRadiansToDMS([Extended] double Radian, ref int Degree, ref int Minute,
                 [Extended] ref double Second, ref TCardinalPoint Direction)
             {
-                double deg = RadiansToDecimalDegrees(Radian);
-                LongitudeDecimalDegreesToDMS(deg, ref Degree, ref Minute, ref Second, ref Direction);
+                LongitudeDecimalDegreesToDMS(RadiansToDecimalDegrees(Radian), ref Degree, ref Minute, ref Second, ref Direction);
             }
 
             /// <summary>
@@ -2750,7 +2674,6 @@ namespace QuaviTec
                 int Longitude_Degree2, int Longitude_Minute2, [Extended] double Longitude_Second2,
                 TCardinalPoint Longitude_Direction2)
             {
-                double result = default;
                 double Latitude1 = DMSToRadians(Latitude_Degree1, Latitude_Minute1, Latitude_Second1,
                     Latitude_Direction1);
                 double Longitude1 = DMSToRadians(Longitude_Degree1, Longitude_Minute1, Longitude_Second1,
@@ -2759,11 +2682,10 @@ namespace QuaviTec
                     Latitude_Direction2);
                 double Longitude2 = DMSToRadians(Longitude_Degree2, Longitude_Minute2, Longitude_Second2,
                     Longitude_Direction2);
-                result = Units.QuaviTec.RADIUS_EARTH * Borland.Vcl.Units.Math.ArcCos(Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude1)
+                return Units.QuaviTec.RADIUS_EARTH * Borland.Vcl.Units.Math.ArcCos(Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude1)
                     * Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude2)
                     + Borland.Delphi.Units.System.Sin(System.Math.PI / 2 - Latitude1) * Borland.Delphi.Units.System.Sin(System.Math.PI / 2 - Latitude2)
                     * Borland.Delphi.Units.System.Cos(Longitude1 - Longitude2));
-                return result;
             }
 
             /// <summary>
@@ -2774,16 +2696,14 @@ namespace QuaviTec
             public double Distance_KM([Extended] double Latitude1, [Extended] double Longitude1,
                 [Extended] double Latitude2, [Extended] double Longitude2)
             {
-                double result = default;
                 Latitude1 = DecimalDegreesToRadians(Latitude1);
                 Longitude1 = DecimalDegreesToRadians(Longitude1);
                 Latitude2 = DecimalDegreesToRadians(Latitude2);
                 Longitude2 = DecimalDegreesToRadians(Longitude2);
-                result = Units.QuaviTec.RADIUS_EARTH * Borland.Vcl.Units.Math.ArcCos(Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude1)
+                return Units.QuaviTec.RADIUS_EARTH * Borland.Vcl.Units.Math.ArcCos(Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude1)
                     * Borland.Delphi.Units.System.Cos(System.Math.PI / 2 - Latitude2)
                     + Borland.Delphi.Units.System.Sin(System.Math.PI / 2 - Latitude1) * Borland.Delphi.Units.System.Sin(System.Math.PI / 2 - Latitude2)
                     * Borland.Delphi.Units.System.Cos(Longitude1 - Longitude2));
-                return result;
             }
 
             [return: Extended]
@@ -2791,13 +2711,11 @@ namespace QuaviTec
                 TCardinalPoint Latitude_Direction, int Longitude_Degree, int Longitude_Minute,
                 [Extended] double Longitude_Second, TCardinalPoint Longitude_Direction)
             {
-                double result = default;
-                result = Distance_KM(FPosition.Latitude_Degree, FPosition.Latitude_Minute, FPosition.Latitude_Second,
+                return Distance_KM(FPosition.Latitude_Degree, FPosition.Latitude_Minute, FPosition.Latitude_Second,
                     FPosition.Latitude_Direction, FPosition.Longitude_Degree, FPosition.Longitude_Minute,
                     FPosition.Longitude_Second, FPosition.Longitude_Direction, Latitude_Degree, Latitude_Minute,
                     Latitude_Second, Latitude_Direction, Longitude_Degree, Longitude_Minute, Longitude_Second,
                     Longitude_Direction);
-                return result;
             }
 
             /// <summary>
@@ -2807,13 +2725,11 @@ namespace QuaviTec
             [return: Extended]
             public double DistanceTo_KM([Extended] double Latitude, [Extended] double Longitude)
             {
-                double result = default;
                 double lLat = DMSToDecimalDegrees(FPosition.Latitude_Degree, FPosition.Latitude_Minute,
                     FPosition.Latitude_Second, FPosition.Latitude_Direction);
                 double lLon = DMSToDecimalDegrees(FPosition.Longitude_Degree, FPosition.Longitude_Minute,
                     FPosition.Longitude_Second, FPosition.Longitude_Direction);
-                result = Distance_KM(lLat, lLon, Latitude, Longitude);
-                return result;
+                return Distance_KM(lLat, lLon, Latitude, Longitude);
             }
 
             [return: Extended]
@@ -2824,21 +2740,17 @@ namespace QuaviTec
                 TCardinalPoint Latitude_Direction2, int Longitude_Degree2, int Longitude_Minute2,
                 [Extended] double Longitude_Second2, TCardinalPoint Longitude_Direction2)
             {
-                double result = default;
-                result = KmToMiles(Distance_KM(Latitude_Degree1, Latitude_Minute1, Latitude_Second1,
+                return KmToMiles(Distance_KM(Latitude_Degree1, Latitude_Minute1, Latitude_Second1,
                     Latitude_Direction1, Longitude_Degree1, Longitude_Minute1, Longitude_Second1, Longitude_Direction1,
                     Latitude_Degree2, Latitude_Minute2, Latitude_Second2, Latitude_Direction2, Longitude_Degree2,
                     Longitude_Minute2, Longitude_Second2, Longitude_Direction2));
-                return result;
             }
 
             [return: Extended]
             public double Distance_Miles([Extended] double Latitude1, [Extended] double Longitude1,
                 [Extended] double Latitude2, [Extended] double Longitude2)
             {
-                double result = default;
-                result = KmToMiles(Distance_KM(Latitude1, Longitude1, Latitude2, Longitude2));
-                return result;
+                return KmToMiles(Distance_KM(Latitude1, Longitude1, Latitude2, Longitude2));
             }
 
             [return: Extended]
@@ -2846,22 +2758,18 @@ namespace QuaviTec
                 TCardinalPoint Latitude_Direction, int Longitude_Degree, int Longitude_Minute,
                 [Extended] double Longitude_Second, TCardinalPoint Longitude_Direction)
             {
-                double result = default;
-                result = KmToMiles(DistanceTo_KM(Latitude_Degree, Latitude_Minute, Latitude_Second, Latitude_Direction,
+                return KmToMiles(DistanceTo_KM(Latitude_Degree, Latitude_Minute, Latitude_Second, Latitude_Direction,
                     Longitude_Degree, Longitude_Minute, Longitude_Second, Longitude_Direction));
-                return result;
             }
 
             [return: Extended]
             public double DistanceTo_Miles([Extended] double Latitude, [Extended] double Longitude)
             {
-                double result = default;
                 double lLat = DMSToDecimalDegrees(FPosition.Latitude_Degree, FPosition.Latitude_Minute,
                     FPosition.Latitude_Second, FPosition.Latitude_Direction);
                 double lLon = DMSToDecimalDegrees(FPosition.Longitude_Degree, FPosition.Longitude_Minute,
                     FPosition.Longitude_Second, FPosition.Longitude_Direction);
-                result = Distance_Miles(lLat, lLon, Latitude, Longitude);
-                return result;
+                return Distance_Miles(lLat, lLon, Latitude, Longitude);
             }
 
             /// <summary>
@@ -2878,7 +2786,6 @@ namespace QuaviTec
                 int Longitude_Degree2, int Longitude_Minute2, [Extended] double Longitude_Second2,
                 TCardinalPoint Longitude_Direction2)
             {
-                double result = default;
                 double Latitude1 = DMSToRadians(Latitude_Degree1, Latitude_Minute1, Latitude_Second1,
                     Latitude_Direction1);
                 double Longitude1 = DMSToRadians(Longitude_Degree1, Longitude_Minute1, Longitude_Second1,
@@ -2889,14 +2796,13 @@ namespace QuaviTec
                     Longitude_Direction2);
                 // FloatMod moves ArcTan2's (-π, π] result into [0, 2π) before converting to
                 // degrees.
-                result = RadiansToDecimalDegrees(FloatMod(
+                return RadiansToDecimalDegrees(FloatMod(
                     Borland.Vcl.Units.Math.ArcTan2(Borland.Delphi.Units.System.Sin(Longitude1 - Longitude2) * Borland.Delphi.Units.System.Cos(Latitude2),
                         Borland.Delphi.Units.System.Cos(Latitude1) * Borland.Delphi.Units.System.Sin(Latitude2)
                                                                        - Borland.Delphi.Units.System.Sin(Latitude1)
                                                                        * Borland.Delphi.Units.System.Cos(Latitude2)
                                                                        * Borland.Delphi.Units.System.Cos(Longitude2 - Longitude1)),
                     2 * System.Math.PI));
-                return result;
             }
 
             /// <summary>
@@ -2907,19 +2813,17 @@ namespace QuaviTec
             public double Bearing([Extended] double Latitude1, [Extended] double Longitude1, [Extended] double Latitude2,
                 [Extended] double Longitude2)
             {
-                double result = default;
                 Latitude1 = DecimalDegreesToRadians(Latitude1);
                 Longitude1 = DecimalDegreesToRadians(Longitude1);
                 Latitude2 = DecimalDegreesToRadians(Latitude2);
                 Longitude2 = DecimalDegreesToRadians(Longitude2);
-                result = RadiansToDecimalDegrees(FloatMod(
+                return RadiansToDecimalDegrees(FloatMod(
                     Borland.Vcl.Units.Math.ArcTan2(Borland.Delphi.Units.System.Sin(Longitude1 - Longitude2) * Borland.Delphi.Units.System.Cos(Latitude2),
                         Borland.Delphi.Units.System.Cos(Latitude1) * Borland.Delphi.Units.System.Sin(Latitude2)
                                                                        - Borland.Delphi.Units.System.Sin(Latitude1)
                                                                        * Borland.Delphi.Units.System.Cos(Latitude2)
                                                                        * Borland.Delphi.Units.System.Cos(Longitude2 - Longitude1)),
                     2 * System.Math.PI));
-                return result;
             }
 
             [return: Extended]
@@ -2927,13 +2831,11 @@ namespace QuaviTec
                 TCardinalPoint Latitude_Direction, int Longitude_Degree, int Longitude_Minute,
                 [Extended] double Longitude_Second, TCardinalPoint Longitude_Direction)
             {
-                double result = default;
-                result = Bearing(FPosition.Latitude_Degree, FPosition.Latitude_Minute, FPosition.Latitude_Second,
+                return Bearing(FPosition.Latitude_Degree, FPosition.Latitude_Minute, FPosition.Latitude_Second,
                     FPosition.Latitude_Direction, FPosition.Longitude_Degree, FPosition.Longitude_Minute,
                     FPosition.Longitude_Second, FPosition.Longitude_Direction, Latitude_Degree, Latitude_Minute,
                     Latitude_Second, Latitude_Direction, Longitude_Degree, Longitude_Minute, Longitude_Second,
                     Longitude_Direction);
-                return result;
             }
 
             /// <summary>
@@ -2943,13 +2845,11 @@ namespace QuaviTec
             [return: Extended]
             public double BearingTo([Extended] double Latitude, [Extended] double Longitude)
             {
-                double result = default;
                 double lLat = DMSToDecimalDegrees(FPosition.Latitude_Degree, FPosition.Latitude_Minute,
                     FPosition.Latitude_Second, FPosition.Latitude_Direction);
                 double lLon = DMSToDecimalDegrees(FPosition.Longitude_Degree, FPosition.Longitude_Minute,
                     FPosition.Longitude_Second, FPosition.Longitude_Direction);
-                result = Bearing(lLat, lLon, Latitude, Longitude);
-                return result;
+                return Bearing(lLat, lLon, Latitude, Longitude);
             }
 
             [return: Borland.Vcl.TComponentName]
@@ -2962,8 +2862,7 @@ namespace QuaviTec
             [return: Borland.Vcl.TComponentName]
             public string get_Name()
             {
-                string result = GetName();
-                return result;
+                return GetName();
             }
 
             protected internal virtual void SetName([In] [Borland.Vcl.TComponentName] string NewName)
@@ -2984,8 +2883,7 @@ namespace QuaviTec
 
             public bool stored_Name()
             {
-                bool result = TComponentHelper.stored_Name(this);
-                return result;
+                return TComponentHelper.stored_Name(this);
             }
 
             [return: Borland.Vcl.Variant]
@@ -3001,8 +2899,7 @@ namespace QuaviTec
                 [return: Borland.Vcl.Variant]
                 get
                 {
-                    object result = GetTag();
-                    return result;
+                    return GetTag();
                 }
                 [param: Borland.Vcl.Variant]
                 set { SetTag(value); }
@@ -3411,8 +3308,7 @@ namespace QuaviTec
                 /// </summary>
                 public virtual object Create(System.ComponentModel.Component AOwner)
                 {
-                    object result = new TQuaviTec(AOwner);
-                    return result;
+                    return new TQuaviTec(AOwner);
                 }
 
                 protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID)

@@ -225,13 +225,12 @@ namespace QuaviTec
             // the list again.
             if (!Disposed_)
             {
-                int l_I;
-                TList l_TListTemp2;
+                int i;
 
                 // Every entry is cast to TSatellite, so only TSatellite objects may be added; any
                 // other kind gives null and the call on it throws.
-                for (l_I = 0, l_TListTemp2 = Satellites; l_I <= l_TListTemp2.Count - 1; l_I += 1)
-                    (l_TListTemp2[l_I] as TSatellite).Free();
+                for (i = 0; i <= Satellites.Count - 1; i++)
+                    (Satellites[i] as TSatellite).Free();
 
                 Satellites.Free();
 
