@@ -7,7 +7,7 @@ namespace QuaviTec
 		/// <summary>
 		/// Equatorial radius in kilometres, so distances worked out with it come out in kilometres.
 		/// </summary>
-		public const  Double RADIUS_EARTH = (Double) (6378.14);
+		public const  Double RADIUS_EARTH = 6378.14;
 	#region //Static Constructor
 		#pragma warning disable 436
 		/// <summary>
@@ -35,41 +35,41 @@ namespace AlroTec
 {
 	public class Unit
 	{
-		public const  Int32 INVALID_HANDLE_VALUE = (Int32) ((Int32)(-1));
-		public const  Byte dcb_Binary = (Byte) ((Int32)(1));
-		public const  Byte dcb_ParityCheck = (Byte) ((Int32)(2));
-		public const  Byte dcb_OutxCtsFlow = (Byte) ((Int32)(4));
-		public const  Byte dcb_OutxDsrFlow = (Byte) ((Int32)(8));
+		public const  Int32 INVALID_HANDLE_VALUE = -1;
+		public const  Byte dcb_Binary = 1;
+		public const  Byte dcb_ParityCheck = 2;
+		public const  Byte dcb_OutxCtsFlow = 4;
+		public const  Byte dcb_OutxDsrFlow = 8;
 		/// <summary>
 		/// The two DTR bits form one mode field: mask with this value first, then compare the
 		/// result with Disable, Enable or Handshake rather than testing single bits.
 		/// </summary>
-		public const  Byte dcb_DtrControlMask = (Byte) ((Int32)(0x30));
-		public const  Byte dcb_DtrControlDisable = (Byte) ((Int32)(0x00));
-		public const  Byte dcb_DtrControlEnable = (Byte) ((Int32)(0x10));
-		public const  Byte dcb_DtrControlHandshake = (Byte) ((Int32)(0x20));
-		public const  Byte dcb_DsrSensivity = (Byte) ((Int32)(0x40));
-		public const  Byte dcb_TXContinueOnXoff = (Byte) ((Int32)(0x80));
+		public const  Byte dcb_DtrControlMask = 0x30;
+		public const  Byte dcb_DtrControlDisable = 0x00;
+		public const  Byte dcb_DtrControlEnable = 0x10;
+		public const  Byte dcb_DtrControlHandshake = 0x20;
+		public const  Byte dcb_DsrSensivity = 0x40;
+		public const  Byte dcb_TXContinueOnXoff = 0x80;
 		/// <summary>
 		/// From here the flags lie above 0xFF and so need UInt16; OR-ing them with the Byte flags
 		/// widens the result, and it must be kept at least 16 bits wide.
 		/// </summary>
-		public const  UInt16 dcb_OutX = (UInt16) ((Int32)(0x0100));
-		public const  UInt16 dcb_InX = (UInt16) ((Int32)(0x0200));
-		public const  UInt16 dcb_ErrorChar = (UInt16) ((Int32)(0x0400));
-		public const  UInt16 dcb_NullStrip = (UInt16) ((Int32)(0x0800));
+		public const  UInt16 dcb_OutX = 0x0100;
+		public const  UInt16 dcb_InX = 0x0200;
+		public const  UInt16 dcb_ErrorChar = 0x0400;
+		public const  UInt16 dcb_NullStrip = 0x0800;
 		/// <summary>
 		/// Both RTS bits form one two-bit mode field: mask with this value first, then compare with
 		/// Disable, Enable, Handshake or Toggle; Toggle equals the mask, so testing it with a plain
 		/// AND would match every other mode too.
 		/// </summary>
-		public const  UInt16 dcb_RtsControlMask = (UInt16) ((Int32)(0x3000));
-		public const  Byte dcb_RtsControlDisable = (Byte) ((Int32)(0x0000));
-		public const  UInt16 dcb_RtsControlEnable = (UInt16) ((Int32)(0x1000));
-		public const  UInt16 dcb_RtsControlHandshake = (UInt16) ((Int32)(0x2000));
-		public const  UInt16 dcb_RtsControlToggle = (UInt16) ((Int32)(0x3000));
-		public const  UInt16 dcb_AbortOnError = (UInt16) ((Int32)(0x4000));
-		public const  Byte dcb_Reserveds = (Byte) ((Int32)(0));
+		public const  UInt16 dcb_RtsControlMask = 0x3000;
+		public const  Byte dcb_RtsControlDisable = 0x0000;
+		public const  UInt16 dcb_RtsControlEnable = 0x1000;
+		public const  UInt16 dcb_RtsControlHandshake = 0x2000;
+		public const  UInt16 dcb_RtsControlToggle = 0x3000;
+		public const  UInt16 dcb_AbortOnError = 0x4000;
+		public const  Byte dcb_Reserveds = 0;
 	#region //Static Constructor
 		#pragma warning disable 436
 		/// <summary>
