@@ -327,7 +327,7 @@ namespace QuaviTec
                                         // when the stored coordinate is not all zero, because 0
                                         // degrees 0 minutes 0 seconds is the same point on either
                                         // side.
-                                        if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0f)
+                                        if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0)
                                         {
                                             dLtChng = true;
                                         }
@@ -337,7 +337,7 @@ namespace QuaviTec
                                 }
                                 else if (FPosition.Latitude_Direction != TCardinalPoint.cpSouth)
                                 {
-                                    if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0f)
+                                    if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0)
                                     {
                                         dLtChng = true;
                                     }
@@ -372,7 +372,7 @@ namespace QuaviTec
                                 {
                                     if (FPosition.Longitude_Direction != TCardinalPoint.cpEast)
                                     {
-                                        if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0f)
+                                        if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0)
                                         {
                                             dLnChng = true;
                                         }
@@ -382,7 +382,7 @@ namespace QuaviTec
                                 }
                                 else if (FPosition.Longitude_Direction != TCardinalPoint.cpWest)
                                 {
-                                    if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0f)
+                                    if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0)
                                     {
                                         dLnChng = true;
                                     }
@@ -495,7 +495,7 @@ namespace QuaviTec
                                 {
                                     if (FPosition.Latitude_Direction != TCardinalPoint.cpNorth)
                                     {
-                                        if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0f)
+                                        if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0)
                                         {
                                             dLtChng = true;
                                         }
@@ -505,7 +505,7 @@ namespace QuaviTec
                                 }
                                 else if (FPosition.Latitude_Direction != TCardinalPoint.cpSouth)
                                 {
-                                    if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0f)
+                                    if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0)
                                     {
                                         dLtChng = true;
                                     }
@@ -538,7 +538,7 @@ namespace QuaviTec
                                 {
                                     if (FPosition.Longitude_Direction != TCardinalPoint.cpEast)
                                     {
-                                        if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0f)
+                                        if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0)
                                         {
                                             dLnChng = true;
                                         }
@@ -548,7 +548,7 @@ namespace QuaviTec
                                 }
                                 else if (FPosition.Longitude_Direction != TCardinalPoint.cpWest)
                                 {
-                                    if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0f)
+                                    if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0)
                                     {
                                         dLnChng = true;
                                     }
@@ -715,7 +715,7 @@ namespace QuaviTec
                                 {
                                     if (FPosition.Latitude_Direction != TCardinalPoint.cpNorth)
                                     {
-                                        if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0f)
+                                        if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0)
                                         {
                                             dLtChng = true;
                                         }
@@ -725,7 +725,7 @@ namespace QuaviTec
                                 }
                                 else if (FPosition.Latitude_Direction != TCardinalPoint.cpSouth)
                                 {
-                                    if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0f)
+                                    if (FPosition.Latitude_Degree > 0 || FPosition.Latitude_Minute > 0 || FPosition.Latitude_Second > 0)
                                     {
                                         dLtChng = true;
                                     }
@@ -758,7 +758,7 @@ namespace QuaviTec
                                 {
                                     if (FPosition.Longitude_Direction != TCardinalPoint.cpEast)
                                     {
-                                        if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0f)
+                                        if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0)
                                         {
                                             dLnChng = true;
                                         }
@@ -768,7 +768,7 @@ namespace QuaviTec
                                 }
                                 else if (FPosition.Longitude_Direction != TCardinalPoint.cpWest)
                                 {
-                                    if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0f)
+                                    if (FPosition.Longitude_Degree > 0 || FPosition.Longitude_Minute > 0 || FPosition.Longitude_Second > 0)
                                     {
                                         dLnChng = true;
                                     }
@@ -2613,7 +2613,7 @@ namespace QuaviTec
             public void LatitudeDecimalDegreesToDMS([Extended] double DecDegree, ref int Degree, ref int Minute,
                 [Extended] ref double Second, ref TCardinalPoint Direction)
             {
-                if (DecDegree < 0f)
+                if (DecDegree < 0)
                 {
                     Direction = TCardinalPoint.cpSouth;
                 }
@@ -2639,7 +2639,7 @@ namespace QuaviTec
                 [Extended] ref double Second, ref TCardinalPoint Direction)
             {
                 // Negative means East, the inverse of DMSToDecimalDegrees.
-                if (DecDegree < 0f)
+                if (DecDegree < 0)
                 {
                     Direction = TCardinalPoint.cpEast;
                 }
