@@ -63,7 +63,6 @@ namespace QuaviTec
     [Flags]
     [Borland.Delphi.TSetElementType(typeof(NMEA))]
     [Serializable]
-    // Type: TNMEACommands
     public enum TNMEACommands : ushort
     {
         GPAAM  = 1 << (int)NMEA.GPAAM,
@@ -100,7 +99,6 @@ namespace QuaviTec
     #endregion
 
     #region TReceiverStatus
-    //TReceiverStatus
     [TUnitName("QuaviTec")]
     public class TReceiverStatus
     {
@@ -117,7 +115,6 @@ namespace QuaviTec
     #endregion
 
     #region TSatellite
-    //TSatellite
     [TUnitName("QuaviTec")]
     public class TSatellite
     {
@@ -134,7 +131,6 @@ namespace QuaviTec
     #endregion
 
     #region TNavigationInfo
-    //TNavigationInfo
     [TUnitName("QuaviTec")]
     public class TNavigationInfo
     {
@@ -161,7 +157,6 @@ namespace QuaviTec
     #endregion
 
     #region TGPSPosition
-    //TGPSPosition
     [TUnitName("QuaviTec")]
     public class TGPSPosition : IDisposable
     {
