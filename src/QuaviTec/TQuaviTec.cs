@@ -231,7 +231,7 @@ namespace QuaviTec
                 {
                     bool dLtChng = false;
                     bool dLnChng = false;
-                    string StrLt = default;
+                    string Field = default;
                     bool dAltChng = false;
                     bool dSpdChng = false;
                     bool dHdChng = false;
@@ -253,8 +253,8 @@ namespace QuaviTec
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractUTCTime(StrLt, ref Cur_Time_Hour, ref Cur_Time_Minute, ref Cur_Time_Second,
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractUTCTime(Field, ref Cur_Time_Hour, ref Cur_Time_Minute, ref Cur_Time_Second,
                                     ref Cur_Time_MSecond))
                             {
                                 FPosition.Millisecond = Cur_Time_MSecond;
@@ -265,15 +265,15 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // Day, month and year are separate fields, joined here as "ddmmyyyy".
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = StrLt + SafeCopy(S, 1, nPos - 1);
+                            Field = Field + SafeCopy(S, 1, nPos - 1);
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = StrLt + SafeCopy(S, 1, nPos - 1);
-                            if (ExtractUTCDate(StrLt, ref Cur_Date_Year, ref Cur_Date_Month, ref Cur_Date_Day))
+                            Field = Field + SafeCopy(S, 1, nPos - 1);
+                            if (ExtractUTCDate(Field, ref Cur_Date_Year, ref Cur_Date_Month, ref Cur_Date_Day))
                             {
                                 FPosition.Year = Cur_Date_Year;
                                 FPosition.Month = Cur_Date_Month;
@@ -285,8 +285,8 @@ namespace QuaviTec
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractUTCTime(StrLt, ref Cur_Time_Hour, ref Cur_Time_Minute, ref Cur_Time_Second,
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractUTCTime(Field, ref Cur_Time_Hour, ref Cur_Time_Minute, ref Cur_Time_Second,
                                     ref Cur_Time_MSecond))
                             {
                                 FPosition.Millisecond = Cur_Time_MSecond;
@@ -297,10 +297,10 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // A coordinate is stored only when it parses and differs from the
                             // stored one, so an empty field keeps the previous latitude.
-                            if (ExtractCoord(StrLt, ref LtDegree, ref LtMinute, ref LtSecond))
+                            if (ExtractCoord(Field, ref LtDegree, ref LtMinute, ref LtSecond))
                             {
                                 if (FPosition.Latitude_Degree != LtDegree || FPosition.Latitude_Minute != LtMinute ||
                                     !CompareFloats(FPosition.Latitude_Second, LtSecond))
@@ -314,12 +314,12 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // An empty hemisphere field keeps the previous direction. Anything
                             // other than "N", in either case, is taken as South.
-                            if (StrLt.Length > 0)
+                            if (Field.Length > 0)
                             {
-                                if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "N") == 0)
+                                if (string.CompareOrdinal(SysUtils.UpperCase(Field), "N") == 0)
                                 {
                                     if (FPosition.Latitude_Direction != TCardinalPoint.cpNorth)
                                     {
@@ -348,8 +348,8 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractCoord(StrLt, ref LnDegree, ref LnMinute, ref LnSecond))
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractCoord(Field, ref LnDegree, ref LnMinute, ref LnSecond))
                             {
                                 if (FPosition.Longitude_Degree != LnDegree || FPosition.Longitude_Minute != LnMinute ||
                                     !CompareFloats(FPosition.Longitude_Second, LnSecond))
@@ -363,12 +363,12 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // Same rules as for latitude. Anything other than "E" is taken as
                             // West, and a hemisphere change at zero raises no event.
-                            if (StrLt.Length > 0)
+                            if (Field.Length > 0)
                             {
-                                if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "E") == 0)
+                                if (string.CompareOrdinal(SysUtils.UpperCase(Field), "E") == 0)
                                 {
                                     if (FPosition.Longitude_Direction != TCardinalPoint.cpEast)
                                     {
@@ -393,14 +393,14 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // An empty or non-numeric fix quality sets Fix to 0. The satellite
                             // count below instead keeps its old value when parsing fails.
-                            if (StrLt.Length > 0)
+                            if (Field.Length > 0)
                             {
                                 try
                                 {
-                                    FPosition.Fix = (ushort)SysUtils.StrToInt(StrLt);
+                                    FPosition.Fix = (ushort)SysUtils.StrToInt(Field);
                                 }
                                 catch (Exception)
                                 {
@@ -473,8 +473,8 @@ namespace QuaviTec
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractCoord(StrLt, ref LtDegree, ref LtMinute, ref LtSecond))
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractCoord(Field, ref LtDegree, ref LtMinute, ref LtSecond))
                             {
                                 if (FPosition.Latitude_Degree != LtDegree || FPosition.Latitude_Minute != LtMinute ||
                                     !CompareFloats(FPosition.Latitude_Second, LtSecond))
@@ -488,10 +488,10 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (StrLt.Length > 0)
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (Field.Length > 0)
                             {
-                                if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "N") == 0)
+                                if (string.CompareOrdinal(SysUtils.UpperCase(Field), "N") == 0)
                                 {
                                     if (FPosition.Latitude_Direction != TCardinalPoint.cpNorth)
                                     {
@@ -516,8 +516,8 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractCoord(StrLt, ref LnDegree, ref LnMinute, ref LnSecond))
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractCoord(Field, ref LnDegree, ref LnMinute, ref LnSecond))
                             {
                                 if (FPosition.Longitude_Degree != LnDegree || FPosition.Longitude_Minute != LnMinute ||
                                     !CompareFloats(FPosition.Longitude_Second, LnSecond))
@@ -531,10 +531,10 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (StrLt.Length > 0)
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (Field.Length > 0)
                             {
-                                if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "E") == 0)
+                                if (string.CompareOrdinal(SysUtils.UpperCase(Field), "E") == 0)
                                 {
                                     if (FPosition.Longitude_Direction != TCardinalPoint.cpEast)
                                     {
@@ -559,8 +559,8 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractUTCTime(StrLt, ref Cur_Time_Hour, ref Cur_Time_Minute, ref Cur_Time_Second,
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractUTCTime(Field, ref Cur_Time_Hour, ref Cur_Time_Minute, ref Cur_Time_Second,
                                     ref Cur_Time_MSecond))
                             {
                                 FPosition.Millisecond = Cur_Time_MSecond;
@@ -577,10 +577,10 @@ namespace QuaviTec
                                 nPos = Borland.Delphi.Units.System.Pos("*", S);
                             }
 
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // A status other than "A" clears the fix. On "A", a fix value already
                             // set, such as a GGA quality above 1, is kept; only 0 is raised to 1.
-                            if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "A") != 0)
+                            if (string.CompareOrdinal(SysUtils.UpperCase(Field), "A") != 0)
                             {
                                 FPosition.Fix = 0;
                             }
@@ -667,8 +667,8 @@ namespace QuaviTec
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractUTCTime(StrLt, ref Cur_Time_Hour, ref Cur_Time_Minute, ref Cur_Time_Second,
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractUTCTime(Field, ref Cur_Time_Hour, ref Cur_Time_Minute, ref Cur_Time_Second,
                                     ref Cur_Time_MSecond))
                             {
                                 FPosition.Millisecond = Cur_Time_MSecond;
@@ -679,10 +679,10 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // Same status rule as GLL: anything but "A" clears the fix, and "A"
                             // raises only 0 to 1.
-                            if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "A") != 0)
+                            if (string.CompareOrdinal(SysUtils.UpperCase(Field), "A") != 0)
                             {
                                 FPosition.Fix = 0;
                             }
@@ -693,8 +693,8 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractCoord(StrLt, ref LtDegree, ref LtMinute, ref LtSecond))
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractCoord(Field, ref LtDegree, ref LtMinute, ref LtSecond))
                             {
                                 if (FPosition.Latitude_Degree != LtDegree || FPosition.Latitude_Minute != LtMinute ||
                                     !CompareFloats(FPosition.Latitude_Second, LtSecond))
@@ -708,10 +708,10 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (StrLt.Length > 0)
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (Field.Length > 0)
                             {
-                                if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "N") == 0)
+                                if (string.CompareOrdinal(SysUtils.UpperCase(Field), "N") == 0)
                                 {
                                     if (FPosition.Latitude_Direction != TCardinalPoint.cpNorth)
                                     {
@@ -736,8 +736,8 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (ExtractCoord(StrLt, ref LnDegree, ref LnMinute, ref LnSecond))
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (ExtractCoord(Field, ref LnDegree, ref LnMinute, ref LnSecond))
                             {
                                 if (FPosition.Longitude_Degree != LnDegree || FPosition.Longitude_Minute != LnMinute ||
                                     !CompareFloats(FPosition.Longitude_Second, LnSecond))
@@ -751,10 +751,10 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
-                            if (StrLt.Length > 0)
+                            Field = SafeCopy(S, 1, nPos - 1);
+                            if (Field.Length > 0)
                             {
-                                if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "E") == 0)
+                                if (string.CompareOrdinal(SysUtils.UpperCase(Field), "E") == 0)
                                 {
                                     if (FPosition.Longitude_Direction != TCardinalPoint.cpEast)
                                     {
@@ -813,10 +813,10 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // The RMC date is six digits, so ExtractUTCDate reads it with the "20"
                             // century prefix.
-                            if (ExtractUTCDate(StrLt, ref Cur_Date_Year, ref Cur_Date_Month, ref Cur_Date_Day))
+                            if (ExtractUTCDate(Field, ref Cur_Date_Year, ref Cur_Date_Month, ref Cur_Date_Day))
                             {
                                 FPosition.Year = Cur_Date_Year;
                                 FPosition.Month = Cur_Date_Month;
@@ -842,12 +842,12 @@ namespace QuaviTec
                                 nPos = Borland.Delphi.Units.System.Pos("*", S);
                             }
 
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             // An empty variation direction keeps the previous Declination.
                             // Anything other than "E" is stored as West.
-                            if (StrLt.Length > 0)
+                            if (Field.Length > 0)
                             {
-                                if (string.CompareOrdinal(SysUtils.UpperCase(StrLt), "E") == 0)
+                                if (string.CompareOrdinal(SysUtils.UpperCase(Field), "E") == 0)
                                 {
                                     FPosition.Declination = TCardinalPoint.cpEast;
                                 }
@@ -1179,7 +1179,7 @@ namespace QuaviTec
                         else if (string.CompareOrdinal(SafeCopy(S, 1, 6), "$GPAAM") == 0)
                         {
                             // Summary and StrSummary take the first two fields, DistanceDest the
-                            // third, StrLt the unit letter after it, and DestName the last field.
+                            // third, Field the unit letter after it, and DestName the last field.
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
@@ -1201,7 +1201,7 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
                             if (nPos == 0)
@@ -1215,7 +1215,7 @@ namespace QuaviTec
                             // set.
                             if (string.CompareOrdinal(SysUtils.UpperCase(Summary), "A") == 0 &&
                                 string.CompareOrdinal(SysUtils.UpperCase(StrSummary), "A") == 0 &&
-                                string.CompareOrdinal(SysUtils.UpperCase(StrLt), "N") == 0)
+                                string.CompareOrdinal(SysUtils.UpperCase(Field), "N") == 0)
                             {
                                 dArrive = true;
                             }
@@ -1259,7 +1259,7 @@ namespace QuaviTec
 
                             S = SafeCopy(S, nPos + 1, S.Length - nPos);
                             nPos = Borland.Delphi.Units.System.Pos(",", S);
-                            StrLt = SafeCopy(S, 1, nPos - 1);
+                            Field = SafeCopy(S, 1, nPos - 1);
                             try
                             {
                                 S = SafeCopy(S, nPos + 1, S.Length - nPos);
