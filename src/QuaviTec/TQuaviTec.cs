@@ -158,13 +158,13 @@ namespace QuaviTec
                         // character before CR; "xx" is lost.
                         if (nStart > 0 && nEnd > nStart)
                         {
-                            string Readed = SafeCopy(S, nStart, nEnd - nStart);
-                            if (IsValidCommand(Readed))
+                            string Command = SafeCopy(S, nStart, nEnd - nStart);
+                            if (IsValidCommand(Command))
                             {
-                                result.Add(Readed);
+                                result.Add(Command);
                                 if (FNMEALog)
                                 {
-                                    WriteLog(Readed);
+                                    WriteLog(Command);
                                 }
                             }
 
